@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using CommonWPFControls.LineSerieDisplayWPF;
+
+namespace IXRIRIO.LanroDor
+{
+    /// <summary>
+    /// Define how to export the file regarding
+    /// the X column
+    /// </summary>
+    public enum TExportXColumns
+    {
+        /// <summary>
+        /// Export only one X column
+        /// </summary>
+        ONE_X_COLUMN,
+
+        /// <summary>
+        /// Export each X column
+        /// </summary>
+        EACH_X_COLUMN
+    };
+}
