@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using System.Windows.Controls;
-using CommonWPFTools;
 
 #endregion
 

@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
 
-using CommonWPFTools;
-using TurboDataSet;
 
 namespace IXRIRIO.LanroDor
 {

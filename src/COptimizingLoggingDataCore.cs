@@ -1,4 +1,3 @@
-using Xceed.Wpf.Toolkit;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -103,7 +103,7 @@ namespace IXRIRIO.LanroDor
             int[] currentIndexes = new int[m_Graphs.Count];
             string[] currentFixedFormatNumbers = new string[m_Graphs.Count];
             int iGraphOffset = 0;
-            foreach (CGraph graph in m_Graphs)
+            foreach (IValueTableGraph graph in m_Graphs)
             {
                 currentIndexes[iGraphOffset] = -1;
                 if (graph.pointCount > 0)

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using IXRIRIO.GraphicsTypesForTD;
 using System.Security;
 
 namespace IXRIRIO.LanroDor

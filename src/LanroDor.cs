@@ -14,12 +14,8 @@ using System.ComponentModel;
 using System.Collections;
 using System.Runtime.InteropServices;
 
-using IXRIRIO.DataDefinitions;
 using IXRIRIO.BaseResourceManager;
-using IXRIRIO.Tools;
-using IXRIRIO.CommonWPF;
 using IXRIRIO.CommonWPF4Controls;
-using Xceed.Wpf.Toolkit;
 ///<summary>@endcond</summary>///
 #endregion
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CommonWPFControls.LineSerieDisplayWPF;
 
 namespace IXRIRIO.LanroDor
 {
@@ -13,7 +12,7 @@ namespace IXRIRIO.LanroDor
         /// <summary>
         /// Export only one X column
         /// </summary>
-        ONE_X_COLUMN,
+        SINGLE_X_COLUMN,
 
         /// <summary>
         /// Export each X column
