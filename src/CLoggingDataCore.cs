@@ -243,9 +243,13 @@ namespace IXRIRIO.LanroDor
             rangeEnumerator.MoveNext();
             TGraphPoint point2 = rangeEnumerator.Current;
 
-            // When the region has fewer than two points, Current stays default, and unless that
-            // default is visible the result is NaN.
-            if (point1.isVisible && point2.isVisible)
+            // A kept sample at exactly a_fX gives a region of that one point, whose y is the
+            // result. An empty region leaves Current default, which is not visible: NaN.
+            if (point1.isVisible && point1.x == a_fX)
+            {
+                resultY = point1.y;
+            }
+            else if (point1.isVisible && point2.isVisible)
             {
                 double x1 = point1.x;
                 double x2 = point2.x;
