@@ -63,6 +63,11 @@ namespace IXRIRIO.LanroDor
       private void m_ctrlMaxSlider_valueChangedEvent(object sender, EventArgs e) {
          updateAxeValues();
       }
+
+      private void m_ctrlOkButton_Click(object sender, RoutedEventArgs e) {
+         // A true result keeps the edited range when the window closes.
+         DialogResult = true;
+      }
       
       #endregion
 

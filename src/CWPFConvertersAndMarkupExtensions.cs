@@ -96,4 +96,28 @@ namespace IXRIRIO.LanroDor
 
         #endregion
     }
+
+    /// <summary>
+    /// Checks a radio button when an enum value is the member named by the parameter, for
+    /// example "CSV_TAB", and sets that member when the button is checked.
+    /// </summary>
+    public class CEnumToBooleanConverter : IValueConverter
+    {
+        #region IValueConverter Implementation
+
+        public object Convert( object value, Type targetType, object parameter, System.Globalization.CultureInfo culture )
+        {
+            return value != null && value.ToString( ) == (string)parameter;
+        }
+
+        public object ConvertBack( object value, Type targetType, object parameter, System.Globalization.CultureInfo culture )
+        {
+            // An unchecked button leaves the value to the button that is checked now.
+            if( (bool)value )
+                return Enum.Parse( targetType, (string)parameter );
+            return Binding.DoNothing;
+        }
+
+        #endregion
+    }
 }
