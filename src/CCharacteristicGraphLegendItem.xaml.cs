@@ -496,8 +496,8 @@ namespace IXRIRIO.LanroDor
             else if (a_nIndex == characteristicLineGraph.points.Count)
             {
                 // Inserting past the last point gives x = the X axis absolute maximum and the y of
-                // the first point.
-                return new CCharacteristicGraphPoint(characteristicLineGraph.xAxeCore.absoluteMax, characteristicLineGraph.points[0].y, characteristicLineGraph);
+                // the last point.
+                return new CCharacteristicGraphPoint(characteristicLineGraph.xAxeCore.absoluteMax, characteristicLineGraph.points[a_nIndex - 1].y, characteristicLineGraph);
             }
             else
             {

@@ -506,14 +506,13 @@ namespace IXRIRIO.LanroDor
             //if the minimum position of the point is lower than the minXDistance, clip it to that distance
             if (nPreviousIndex >= 0)
             {
-                // This mirrors the next-point check for the previous point. Here the precision
-                // step is subtracted from previous x plus minXDist, so the clipped x lands just
-                // inside the minimum distance. Example: previous x 2, minXDist 0.1, precision 0.01
-                // gives x 2.09.
+                // This mirrors the next-point check for the previous point: the point is pushed
+                // right to the previous x plus minXDist plus one axis precision step. Example:
+                // previous x 2, minXDist 0.1, precision 0.01 gives x 2.11.
                 if (a_newPoint.x - (points[nPreviousIndex].x + minXDist) < -1e-11)
                 {
                     a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strXDistTooSmallLast"));
-                    a_newPoint = new CCharacteristicGraphPoint(points[nPreviousIndex].x + minXDist - xAxeCore.currentPrecition, a_newPoint.y, this);
+                    a_newPoint = new CCharacteristicGraphPoint(points[nPreviousIndex].x + minXDist + xAxeCore.currentPrecition, a_newPoint.y, this);
                 }
 
                 if (Math.Abs(a_newPoint.y - points[nPreviousIndex].y) - minYDist < -1e-11)
@@ -651,9 +650,9 @@ namespace IXRIRIO.LanroDor
 
             int previousIndex = index - 1;
 
-            // The next point is only compared while index is below points.Count - 1. When index
-            // equals points.Count, no point had a larger x and nextPoint stays null.
-            if (index < points.Count - 1)
+            // The next point is compared whenever one exists. When index equals points.Count, no
+            // point had a larger x and nextPoint stays null.
+            if (index < points.Count)
             {
                 // The comparisons are strict, so a gap exactly equal to minXDist or minYDist is
                 // accepted. With minYDist 0 the y tests never reject.
@@ -1040,10 +1039,9 @@ namespace IXRIRIO.LanroDor
                     y2 = yTemp;
                 }
 
-                // Segments whose ends are closer in x than the precision are skipped to avoid
-                // dividing by a near-zero width. The comparison uses the y axis precision even
-                // though it is applied to x values.
-                if ((Math.Abs(x1 - x2) < yAxeCore.currentPrecition) || (x1 > a_fX) || (x2 < a_fX))
+                // Segments whose ends are closer in x than the X axis precision are skipped to
+                // avoid dividing by a near-zero width.
+                if ((Math.Abs(x1 - x2) < xAxeCore.currentPrecition) || (x1 > a_fX) || (x2 < a_fX))
                     continue;
 
                 // Linear interpolation. Example: (0,0) to (10,20) at x 2.5 gives m 2 and y 5.

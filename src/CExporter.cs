@@ -75,10 +75,13 @@ namespace IXRIRIO.LanroDor
 
         /// <summary>
         /// There is no quoting, so the separator is replaced in every cell. With CSV_SEMICOLON,
-        /// "a;b" becomes "a_b" and cannot split a row into extra columns.
+        /// "a;b" becomes "a_b" and cannot split a row into extra columns. An empty cell gives an
+        /// empty field.
         /// </summary>
         private string csvIfy( string a_strValue, CExportOptions a_exportOptions )
         {
+            if( a_strValue == null )
+                return "";
             return a_strValue.Replace( getCSVSeparator( a_exportOptions ), '_' );
         }
 

@@ -82,9 +82,8 @@ namespace IXRIRIO.LanroDor {
 			List<Rect> newItemRects = new List<Rect>(nMaxScaleCount);
 			List<string> strNewItems = new List<string>(nMaxScaleCount);
 
-			// The first entry holds the step number itself, not nMinStepNumber * stepWidth as the
-			// Y axis uses. The two agree only when nMinStepNumber is 0 or stepWidth is 1.
-			fNewScales.Add(nMinStepNumber);
+			// The first entry is the value of the first step, as on the Y axis.
+			fNewScales.Add(nMinStepNumber * stepWidth);
 
 			while (true) {
 				double fNewScale = fNewScales[fNewScales.Count - 1] + stepWidth;

@@ -86,9 +86,7 @@ namespace IXRIRIO.LanroDor {
 			int nNewScale = 0;
 			do {
 				nNewScale++;
-				// The (int) cast drops fractions. With a non-integer stepWidth, or a negative
-				// start, the scales drift away from exact multiples of stepWidth.
-				fNewScales.Add((int)(fNewScales[nNewScale - 1] + stepWidth));
+				fNewScales.Add(fNewScales[nNewScale - 1] + stepWidth);
 				getScaleSize(fNewScales[fNewScales.Count - 1]);
 
 				fNewScalesScreenRelY.Add(fNewScalesScreenRelY[nNewScale - 1] + (a_fHeight / nMaxScaleCount));

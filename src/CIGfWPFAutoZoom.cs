@@ -901,9 +901,9 @@ namespace IXRIRIO.LanroDor
 
                 }
 
-                // Also true when all points share one value. Such a core is skipped and keeps its
-                // current view.
-                if (currentMin >= currentMax)
+                // True only when no visible point was found. Such a core is skipped and keeps its
+                // current view; points that all share one value are widened below.
+                if (currentMin > currentMax)
                 {
                     no_points_found[i] = true;
                     continue;

@@ -205,8 +205,8 @@ namespace IXRIRIO.LanroDor
                         {
                             break;
                         }
-                        if (((CGraph)m_Graphs[i - 2]).yAxeCore.getFixedFormatNumber(rowData[i], ((CGraph)m_Graphs[0]).fixedYFormatString)
-                            != ((CGraph)m_Graphs[i - 2]).yAxeCore.getFixedFormatNumber(lastRow[i], ((CGraph)m_Graphs[0]).fixedYFormatString))
+                        if (((CGraph)m_Graphs[i - 2]).yAxeCore.getFixedFormatNumber(rowData[i], ((CGraph)m_Graphs[i - 2]).fixedYFormatString)
+                            != ((CGraph)m_Graphs[i - 2]).yAxeCore.getFixedFormatNumber(lastRow[i], ((CGraph)m_Graphs[i - 2]).fixedYFormatString))
                         {
                             addRow = true;
                         }

@@ -529,9 +529,9 @@ namespace IXRIRIO.LanroDor
         #region relieved toolbar events
         protected override void toolbar_xLockedChangedEvent(object sender, EventArgs e)
         {
-            base.toolbar_yLockedChangedEvent(sender, e);
+            base.toolbar_xLockedChangedEvent(sender, e);
 
-            if (hostingLanroDor.toolbar.areYAxesLocked)
+            if (hostingLanroDor.toolbar.areXAxesLocked)
             {
                 this.RaiseEvent(new RoutedEventArgs(axeLockedEvent));
             }
