@@ -25,7 +25,7 @@ namespace LanroDor.Tests
             Assert.Throws<NotSupportedException>(() => array.RemoveAt(0));
             Assert.Throws<NotSupportedException>(() => array.Clear());
             Assert.Throws<InvalidOperationException>(() => array.Insert(0, 2));
-            Assert.Equal(1, array.Count);
+            Assert.Single(array);
         }
     }
 }
