@@ -24,7 +24,10 @@ namespace IXRIRIO.CommonWPFControls
     /// </summary>
     public class CWPFLanguageResourceManager : CBaseLanguageResourceManager
     {
-        private const string TOOLTIP_SUFFIX = ".ToolTip";
+        /// <summary>
+        /// The control entries of the file by language name.
+        /// </summary>
+        private readonly Dictionary<string, List<XElement>> m_controls = new Dictionary<string, List<XElement>>();
 
         /// <summary>
         /// Reads the file; a relative name is looked up beside the program. A missing file leaves
@@ -44,20 +47,9 @@ namespace IXRIRIO.CommonWPFControls
                 {
                     texts[(string)text.Attribute("key")] = text.Value;
                 }
-                foreach (XElement control in language.Elements("control"))
-                {
-                    string strName = (string)control.Attribute("name");
-                    if (control.Attribute("text") != null)
-                    {
-                        texts[strName] = (string)control.Attribute("text");
-                    }
-                    if (control.Attribute("toolTip") != null)
-                    {
-                        texts[strName + TOOLTIP_SUFFIX] = (string)control.Attribute("toolTip");
-                    }
-                }
                 string strLanguage = (string)language.Attribute("name");
                 m_languages[strLanguage] = texts;
+                m_controls[strLanguage] = new List<XElement>(language.Elements("control"));
                 if (currentLanguage == null)
                 {
                     currentLanguage = strLanguage;
@@ -83,43 +75,48 @@ namespace IXRIRIO.CommonWPFControls
         /// </summary>
         public void translateControl(FrameworkElement a_control)
         {
-            Dictionary<string, string> texts;
-            if (currentLanguage == null || !m_languages.TryGetValue(currentLanguage, out texts))
+            List<XElement> controls;
+            if (currentLanguage == null || !m_controls.TryGetValue(currentLanguage, out controls))
             {
                 return;
             }
-            foreach (KeyValuePair<string, string> text in texts)
+            foreach (XElement control in controls)
             {
-                bool bToolTip = text.Key.EndsWith(TOOLTIP_SUFFIX);
-                string strName = bToolTip ? text.Key.Substring(0, text.Key.Length - TOOLTIP_SUFFIX.Length) : text.Key;
+                string strName = (string)control.Attribute("name");
                 var element = (a_control.Name == strName ? a_control : a_control.FindName(strName)) as FrameworkElement;
                 if (element == null)
                 {
                     continue;
                 }
-                if (bToolTip)
+                string strToolTip = (string)control.Attribute("toolTip");
+                if (strToolTip != null)
                 {
-                    element.ToolTip = text.Value;
+                    element.ToolTip = strToolTip;
                 }
-                else if (element is HeaderedContentControl)
+                string strText = (string)control.Attribute("text");
+                if (strText == null)
                 {
-                    ((HeaderedContentControl)element).Header = text.Value;
+                    continue;
+                }
+                if (element is HeaderedContentControl)
+                {
+                    ((HeaderedContentControl)element).Header = strText;
                 }
                 else if (element is HeaderedItemsControl)
                 {
-                    ((HeaderedItemsControl)element).Header = text.Value;
+                    ((HeaderedItemsControl)element).Header = strText;
                 }
                 else if (element is Window)
                 {
-                    ((Window)element).Title = text.Value;
+                    ((Window)element).Title = strText;
                 }
                 else if (element is ContentControl)
                 {
-                    ((ContentControl)element).Content = text.Value;
+                    ((ContentControl)element).Content = strText;
                 }
                 else if (element is TextBlock)
                 {
-                    ((TextBlock)element).Text = text.Value;
+                    ((TextBlock)element).Text = strText;
                 }
             }
         }
