@@ -159,6 +159,13 @@ namespace IXRIRIO.LanroDor {
             updateCursor();
         }
 
+        /// <summary>
+        /// Raises axeLocked or axeUnlocked after the toolbar's lock for this axe's kind changed.
+        /// </summary>
+        protected void raiseAxeLockEvent(bool a_bLocked) {
+            RaiseEvent(new RoutedEventArgs(a_bLocked ? axeLockedEvent : axeUnlockedEvent));
+        }
+
         void toolbar_toggleChanged(object sender, EventArgs e) {
             updateCursor();
         }

@@ -531,14 +531,7 @@ namespace IXRIRIO.LanroDor
         {
             base.toolbar_xLockedChangedEvent(sender, e);
 
-            if (hostingLanroDor.toolbar.areXAxesLocked)
-            {
-                this.RaiseEvent(new RoutedEventArgs(axeLockedEvent));
-            }
-            else
-            {
-                this.RaiseEvent(new RoutedEventArgs(axeUnlockedEvent));
-            }
+            raiseAxeLockEvent(hostingLanroDor.toolbar.areXAxesLocked);
         }
         #endregion
     }

@@ -370,14 +370,7 @@ namespace IXRIRIO.LanroDor
         {
             base.toolbar_yLockedChangedEvent(sender, e);
 
-            if (hostingLanroDor.toolbar.areYAxesLocked)
-            {
-                this.RaiseEvent(new RoutedEventArgs(axeLockedEvent));
-            }
-            else
-            {
-                this.RaiseEvent(new RoutedEventArgs(axeUnlockedEvent));
-            }
+            raiseAxeLockEvent(hostingLanroDor.toolbar.areYAxesLocked);
         }
         #endregion
     }
