@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 namespace IXRIRIO.LanroDor {
@@ -237,6 +238,23 @@ namespace IXRIRIO.LanroDor {
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e) {
             base.OnMouseLeftButtonDown(e);
             updateCursor();
+        }
+
+        /// <summary>
+        /// The scroll bar's drag, arrows and track clicks scroll through the host, as the scroll
+        /// mark and the mouse do, so that the lock applies: a track click moves one view, an arrow
+        /// a tenth of it. The bar then shows where the axe really is.
+        /// </summary>
+        protected void scrollBar_Scroll(object sender, ScrollEventArgs e) {
+            double newCurrentMin = e.NewValue;
+            switch (e.ScrollEventType) {
+                case ScrollEventType.SmallDecrement: newCurrentMin = currentMin - currentRange / 10; break;
+                case ScrollEventType.SmallIncrement: newCurrentMin = currentMin + currentRange / 10; break;
+                case ScrollEventType.LargeDecrement: newCurrentMin = currentMin - currentRange; break;
+                case ScrollEventType.LargeIncrement: newCurrentMin = currentMin + currentRange; break;
+            }
+            hostingLanroDor.scrollAxeCore(axeCore, newCurrentMin, false, false);
+            ((ScrollBar)sender).GetBindingExpression(RangeBase.ValueProperty).UpdateTarget();
         }
 
         #region convenience properties

@@ -45,10 +45,13 @@ namespace IXRIRIO.LanroDor
             if( a_fValue < 0 )
                 return "";
 
-            if( (int)( a_fValue / m_fStepWidth ) >= m_strItems.Length )
+            // The scale values are sums of stepWidth, so a value on a step may fall just below it
+            // (0.6 / 0.1 gives 5.999999999999999): the small allowance gives that step's label.
+            int index = (int)( a_fValue / m_fStepWidth + 1e-9 );
+            if( index >= m_strItems.Length )
                 return "";
             else
-                return m_strItems[ (int)( a_fValue / m_fStepWidth ) ];
+                return m_strItems[ index ];
         }
     }
 }

@@ -131,7 +131,7 @@ namespace IXRIRIO.LanroDor
             }
             else
             {
-                a_AxeCore.currentMin += deltaScroll;
+                a_AxeCore.currentMin = stopScrollAnimation(a_AxeCore) + deltaScroll;
             }
 
 
@@ -153,7 +153,7 @@ namespace IXRIRIO.LanroDor
                         }
                         else
                         {
-                            axeCores[i].currentMin += deltaScrollComp;
+                            axeCores[i].currentMin = stopScrollAnimation(axeCores[i]) + deltaScrollComp;
                         }
                     }
                 }
@@ -688,6 +688,29 @@ namespace IXRIRIO.LanroDor
             // Overrides currentMin while the clock runs. Reading currentMin during the animation
             // gives the animated value, not the target.
             a_AxeCore.ApplyAnimationClock(CAxeCore.currentMinProperty, clock);
+        }
+
+        /// <summary>
+        /// Ends a running scroll animation of the axe core at its target, so that a scroll without
+        /// animation builds on that target and is not undone when the animation would have ended.
+        /// </summary>
+        /// <param name="a_AxeCore">The axe core to stop.</param>
+        /// <returns>The current min the axe core was scrolling to.</returns>
+        private double stopScrollAnimation(CAxeCore a_AxeCore)
+        {
+            double targetMin = getAnimatedCurrentMin(a_AxeCore);
+
+            if (m_scrollAnimationDict.ContainsKey(a_AxeCore))
+            {
+                // A stopped clock does not raise Completed, so the entries are removed here.
+                AnimationClock clock = m_scrollAnimationDict[a_AxeCore];
+                clock.Controller.Stop();
+                m_scrollAnimationDict.Remove(a_AxeCore);
+                m_reverseScrollAnimationDict.Remove(clock);
+                a_AxeCore.ApplyAnimationClock(CAxeCore.currentMinProperty, null);
+            }
+
+            return targetMin;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,6 +17,13 @@ namespace IXRIRIO.LanroDor
             InitializeComponent();
             m_xMarkMainGraphPanel = a_xMarkMainGraphPanel;
             DataContext = a_xMarkMainGraphPanel;
+            // The panel raises this when it gets its host and when the language changes.
+            a_xMarkMainGraphPanel.updateLanguageEvent += xMarkMainGraphPanel_updateLanguageEvent;
+        }
+
+        private void xMarkMainGraphPanel_updateLanguageEvent(object sender, EventArgs e)
+        {
+            m_xMarkMainGraphPanel.hostingLanroDor.rm.translateControl(this);
         }
 
         private void m_ctrlCloseButton_Click(object sender, RoutedEventArgs e)

@@ -44,8 +44,7 @@ namespace LanroDorExample
                 graphShortName = "U",
                 foreground = Brushes.SteelBlue,
                 xAxeCore = xAxe.axeCore,
-                yAxeCore = yAxe.axeCore,
-                legendItemType = typeof(CPointLineGraphLegendItem)
+                yAxeCore = yAxe.axeCore
             };
 
             // Clicks with the select tool set markers that show the graph's values.

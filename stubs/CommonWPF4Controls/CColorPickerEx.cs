@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonWPF4Controls library (not served): picks a colour from WPF's
+// Stand-in for the maker's CommonWPF4Controls library (not available): picks a colour from WPF's
 // named colours.
 using System.Reflection;
 using System.Windows;
@@ -61,9 +61,10 @@ namespace IXRIRIO.CommonWPF4Controls
         {
             base.OnSelectionChanged(e);
             var item = SelectedItem as ComboBoxItem;
+            // SetCurrentValue keeps a binding of SelectedColor, one-way ones too.
             if (item != null)
             {
-                SelectedColor = (Color)item.Tag;
+                SetCurrentValue(SelectedColorProperty, (Color)item.Tag);
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonWPFControls library (not served): the base of the language
+// Stand-in for the maker's CommonWPFControls library (not available): the base of the language
 // resource managers, holding the texts of each language and the current language.
 using System.Collections.Generic;
 

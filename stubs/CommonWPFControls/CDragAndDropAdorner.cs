@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonWPFControls library (not served): shows an element over the
+// Stand-in for the maker's CommonWPFControls library (not available): shows an element over the
 // adorned element at a position, to follow the mouse while dragging.
 using System.Windows;
 using System.Windows.Documents;

@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonWPFControls library (not served): a message box with the
+// Stand-in for the maker's CommonWPFControls library (not available): a message box with the
 // buttons and icons that the callers name, shown through WPF's MessageBox.
 using System.Windows;
 

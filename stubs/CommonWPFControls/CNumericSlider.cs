@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonWPFControls library (not served): a slider for numbers that
+// Stand-in for the maker's CommonWPFControls library (not available): a slider for numbers that
 // shows its value with a given count of decimal places.
 using System;
 using System.Windows;

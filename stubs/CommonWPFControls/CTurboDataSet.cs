@@ -1,4 +1,4 @@
-// Stand-in for the maker's TurboDataSet (part of CommonWPFControls, not served): a set of tables
+// Stand-in for the maker's TurboDataSet (part of CommonWPFControls, not available): a set of tables
 // of strings, stored in and written as XML by System.Data's DataSet.
 using System.Collections.Generic;
 using System.Data;
@@ -19,9 +19,14 @@ namespace IXRIRIO.TurboDataSet
             {
                 return m_dataSet.DataSetName;
             }
+            // DataSet refuses an empty name: the set then keeps its default name, as an unnamed
+            // table gets one when it is added.
             set
             {
-                m_dataSet.DataSetName = value;
+                if (!string.IsNullOrEmpty(value))
+                {
+                    m_dataSet.DataSetName = value;
+                }
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonWPFControls library (not served): reads a language file and
+// Stand-in for the maker's CommonWPFControls library (not available): reads a language file and
 // translates the named elements of a WPF control.
 //
 // The file's format:
