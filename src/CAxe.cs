@@ -227,7 +227,7 @@ namespace IXRIRIO.LanroDor {
 
             // Modal and owned by the main window, so the edit dialog blocks input until closed.
             // Mouse up is used so the click is finished first.
-            if (hostingLanroDor.toolbar.isSelectChecked && hostingLanroDor.allowEditAxeDialog) {
+            if (hostingLanroDor != null && hostingLanroDor.toolbar.isSelectChecked && hostingLanroDor.allowEditAxeDialog) {
                 CEditAxeCoreDlg editAxeDlg = new CEditAxeCoreDlg(hostingLanroDor.rm, axeCore);
                 editAxeDlg.Owner = Application.Current.MainWindow;
 
@@ -246,6 +246,7 @@ namespace IXRIRIO.LanroDor {
         /// a tenth of it. The bar then shows where the axe really is.
         /// </summary>
         protected void scrollBar_Scroll(object sender, ScrollEventArgs e) {
+            if (hostingLanroDor == null) return;
             double newCurrentMin = e.NewValue;
             switch (e.ScrollEventType) {
                 case ScrollEventType.SmallDecrement: newCurrentMin = currentMin - currentRange / 10; break;

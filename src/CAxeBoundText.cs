@@ -109,26 +109,29 @@ namespace IXRIRIO.LanroDor {
             double screenX = xAxeCore.convertValueToScreenValue(point.X, ActualWidth);
             double screenY = yAxeCore.convertValueToScreenValue(point.Y, ActualHeight);
 
+            // The angle as used below, in [-45, 315): 350° and -10° both fall in the sector of 0°.
+            double fAngle = (rotationAngle % 360.0 + 405.0) % 360.0 - 45.0;
+
             // Anchor bottom of text before rotation
             if (anchorBottom) {
                 // Angles fall into four 90° sectors centred on 0, 90, 180 and 270. Each sector
                 // picks which way is "down" for the text once it is rotated about its origin.
-                if (rotationAngle % 360.0 < 45.0) {
+                if (fAngle < 45.0) {
                     // At about 0° the text hangs below its origin, so moving up by its height puts
                     // the baseline side at the point.
                     screenY -= formattedText.Height;
                 }
-                if (rotationAngle % 360.0 >= 45.0 && rotationAngle % 360.0 < 135.0) {
+                if (fAngle >= 45.0 && fAngle < 135.0) {
                     // At about 90° the text's height extends to the left of the origin, so the
                     // shift is to the right instead.
                     screenX += formattedText.Height;
                 }
-                if (rotationAngle % 360.0 >= 135.0 && rotationAngle % 360.0 < 225.0) {
+                if (fAngle >= 135.0 && fAngle < 225.0) {
                     // Upside down, the text extends upward, so the origin moves down by the
                     // height.
                     screenY += formattedText.Height;
                 }
-                if (rotationAngle % 360.0 >= 225.0) {
+                if (fAngle >= 225.0) {
                     screenX -= formattedText.Height;
                 }
             }
@@ -138,13 +141,13 @@ namespace IXRIRIO.LanroDor {
                 // Clamping acts on the rotation origin, not the drawn box. For each sector the
                 // limits are the extent the rotated box has on each side of that origin. Example
                 // at 0°: ActualWidth 200, text width 50, screenX 180 becomes 150.
-                if (rotationAngle % 360.0 < 45.0) {
+                if (fAngle < 45.0) {
                     if (screenX < 0.0) screenX = 0.0;
                     if (screenY < 0.0) screenY = 0.0;
                     if (screenX + formattedText.Width > this.ActualWidth) screenX = this.ActualWidth - formattedText.Width;
                     if (screenY + formattedText.Height > this.ActualHeight) screenY = this.ActualHeight - formattedText.Height;
                 }
-                if (rotationAngle % 360.0 >= 45.0 && rotationAngle % 360.0 < 135.0) {
+                if (fAngle >= 45.0 && fAngle < 135.0) {
                     // Rotated by about 90°, the box runs Height to the left and Width downward
                     // from the origin.
                     if (screenX < formattedText.Height) screenX = formattedText.Height;
@@ -152,7 +155,7 @@ namespace IXRIRIO.LanroDor {
                     if (screenX > this.ActualWidth) screenX = this.ActualWidth;
                     if (screenY > this.ActualHeight - formattedText.Width) screenY = this.ActualHeight - formattedText.Width;
                 }
-                if (rotationAngle % 360.0 >= 135.0 && rotationAngle % 360.0 < 225.0) {
+                if (fAngle >= 135.0 && fAngle < 225.0) {
                     // Rotated by about 180°, the box runs Width to the left and Height upward from
                     // the origin.
                     if (screenX < formattedText.Width) screenX = formattedText.Width;
@@ -160,7 +163,7 @@ namespace IXRIRIO.LanroDor {
                     if (screenX > this.ActualWidth) screenX = this.ActualWidth;
                     if (screenY > this.ActualHeight) screenY = this.ActualHeight;
                 }
-                if (rotationAngle % 360.0 >= 225.0) {
+                if (fAngle >= 225.0) {
                     // Rotated by about 270°, the box runs Height to the right and Width upward
                     // from the origin.
                     if (screenX < 0.0) screenX = 0.0;

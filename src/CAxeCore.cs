@@ -43,7 +43,8 @@ namespace IXRIRIO.LanroDor
 																			typeof(CAxeCore),
 																			new FrameworkPropertyMetadata(100.0,
 																										  FrameworkPropertyMetadataOptions.AffectsRender,
-																										  scrollMaxRelevantPropertyChanged));
+																										  scrollMaxRelevantPropertyChanged),
+																			isRangeValid);
 		/// <summary>
 		/// Read-only and derived: always absoluteMax - currentRange, the largest currentMin that
 		/// keeps the window inside the full range. Example: min 0, range 100, window 20 gives 80.
@@ -63,14 +64,16 @@ namespace IXRIRIO.LanroDor
 																										));
 		
 		/// <summary>
-		/// The callback rejects infinite, NaN and near-zero values, then refreshes scrollMax.
+		/// isRangeValid rejects infinite, NaN and near-zero values before they are stored; the
+		/// callback refreshes scrollMax.
 		/// </summary>
 		public static readonly DependencyProperty currentRangeProperty = DependencyProperty.Register("currentRange",
 																			typeof(double),
 																			typeof(CAxeCore),
 																			new FrameworkPropertyMetadata(100.0,
 																										  FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange | FrameworkPropertyMetadataOptions.AffectsRender,
-																										  currentRangePropertyChanged));
+																										  currentRangePropertyChanged),
+																			isRangeValid);
 		
 		/// <summary>
 		/// NaN by default, meaning no default window is set.
@@ -97,7 +100,8 @@ namespace IXRIRIO.LanroDor
 																			new FrameworkPropertyMetadata(1.0,
 																										  FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange | FrameworkPropertyMetadataOptions.AffectsRender,
 																										  minimumRangeChanged
-																										));
+																										),
+																			isRangeValid);
 		/// <summary>
 		/// Comparison tolerance scaled to the full range so about 12 significant digits stay
 		/// meaningful. Example: absoluteRange 1000 gives ceil(log10)=3, so 1e-9.
@@ -136,9 +140,16 @@ namespace IXRIRIO.LanroDor
 		}
 
 		/// <summary>
-		/// Throwing from a change callback rejects the value for the caller, but the property has
-		/// already changed by then.
+		/// Validation of the three range properties: a value that is infinite, NaN or whose
+		/// magnitude is not above MIN_PRECISION is refused before it is stored, so the old value
+		/// and scrollMax stay. The change callbacks' checks below can then no longer fail.
 		/// </summary>
+		private static bool isRangeValid(object a_value)
+		{
+			double fValue = (double)a_value;
+			return !double.IsInfinity(fValue) && !double.IsNaN(fValue) && Math.Abs(fValue) > MIN_PRECISION;
+		}
+
 		private static void minimumRangeChanged(DependencyObject d,System.Windows.DependencyPropertyChangedEventArgs e)
 		{
 			if (double.IsInfinity((double)e.NewValue))
@@ -440,7 +451,7 @@ namespace IXRIRIO.LanroDor
 		protected static readonly double[] FRACTIONS = new double[] {0.1,0.2,0.25,0.5,1};
 		
 		/// <summary>
-		/// Finds the smallest interval from fractions x power of ten that gives fewer than
+		/// Finds the smallest interval from fractions x power of ten that gives at most
 		/// a_nMaxScales ticks over a_fRange. Outputs the chosen fraction index and tick count.
 		/// Example: range 100, max 6 gives 20 with 6 ticks, since 10 gives 11 and 20 gives exactly
 		/// 5 intervals, so 6.
@@ -499,7 +510,7 @@ namespace IXRIRIO.LanroDor
 					a_nFractionNr = index;
 				}
 				
-				if (nNextScalesCount < a_nMaxScales)
+				if (nNextScalesCount <= a_nMaxScales)
 				{
 					return Math.Round(fLastScale, nResultCommaDigits);
 				}

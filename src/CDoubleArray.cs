@@ -19,7 +19,7 @@ namespace IXRIRIO.LanroDor
 
         public void Insert( int index, double item )
         {
-            throw new InvalidOperationException( );
+            throw new NotSupportedException( );
         }
 
         public void RemoveAt( int index )

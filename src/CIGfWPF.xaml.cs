@@ -85,7 +85,7 @@ namespace IXRIRIO.LanroDor
         public static readonly DependencyProperty allowEditAxeDialogProperty =
             DependencyProperty.Register("allowEditAxeDialog",
                                         typeof(Boolean),
-                                        typeof(CToolBarArea),
+                                        typeof(CIGfWPF),
                                         new FrameworkPropertyMetadata(true));
 
 

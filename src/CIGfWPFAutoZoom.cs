@@ -617,10 +617,14 @@ namespace IXRIRIO.LanroDor
             doubleAnimation.FillBehavior = FillBehavior.Stop;
 
             // Only one zoom animation per axe core is kept. The running one is stopped before its
-            // dictionary entry is replaced by the new clock.
+            // dictionary entry is replaced by the new clock; a stopped clock does not raise
+            // Completed, so its reverse entry and handler are removed here.
             if (m_zoomAnimationDict.ContainsKey(a_AxeCore))
             {
-                m_zoomAnimationDict[a_AxeCore].Controller.Stop();
+                AnimationClock oldClock = m_zoomAnimationDict[a_AxeCore];
+                oldClock.Controller.Stop();
+                oldClock.Completed -= zoomAnimationClock_Completed;
+                m_reverseZoomAnimationDict.Remove(oldClock);
             }
 
             AnimationClock clock = doubleAnimation.CreateClock();
@@ -675,10 +679,13 @@ namespace IXRIRIO.LanroDor
             doubleAnimation.FillBehavior = FillBehavior.Stop;
 
             // At most one scroll animation per axe core exists. A new request stops the previous
-            // clock and takes over from its target.
+            // clock, removes its reverse entry and handler, and takes over from its target.
             if (m_scrollAnimationDict.ContainsKey(a_AxeCore))
             {
-                m_scrollAnimationDict[a_AxeCore].Controller.Stop();
+                AnimationClock oldClock = m_scrollAnimationDict[a_AxeCore];
+                oldClock.Controller.Stop();
+                oldClock.Completed -= scrollAnimationClock_Completed;
+                m_reverseScrollAnimationDict.Remove(oldClock);
             }
 
             AnimationClock clock = doubleAnimation.CreateClock();

@@ -36,6 +36,7 @@ namespace IXRIRIO.LanroDor
             m_ctrlBackgroundMainGraphPanel.Background = Brushes.White;
 
             m_UIElements = new UIElementCollection(this, this);
+            rebuildUIElementCollection();
         }
 
         public UIElement titleElement

@@ -404,7 +404,7 @@ namespace IXRIRIO.LanroDor
                 {
                     foreach (Double fY in fYs)
                     {
-                        if (fY != Double.NaN)
+                        if (!Double.IsNaN(fY))
                         {
                             double fScreenY = yAxeCore.convertValueToScreenValue(fY, ActualHeight);
                             if (fScreenY >= 0 && fScreenY <= ActualHeight)
@@ -705,7 +705,7 @@ namespace IXRIRIO.LanroDor
             foreach (CXMarker v_mainGraphPanel in m_XMarksDict.Keys)
             {
                 double fScreenX = v_mainGraphPanel.lineGraph.xAxeCore.convertValueToScreenValue(
-                    v_mainGraphPanel.xMarkPos, ActualWidth);
+                    v_mainGraphPanel.xMarkPos, a_fScreenWidth);
                 // SortedList throws on a duplicate key, so two markers at the same screen X are
                 // pushed apart by the axis precision until the key is free. The shifted key only
                 // affects ordering; the marker's own position is unchanged.

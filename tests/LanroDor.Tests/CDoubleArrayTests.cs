@@ -24,7 +24,7 @@ namespace LanroDor.Tests
             Assert.Throws<NotSupportedException>(() => array.Remove(1));
             Assert.Throws<NotSupportedException>(() => array.RemoveAt(0));
             Assert.Throws<NotSupportedException>(() => array.Clear());
-            Assert.Throws<InvalidOperationException>(() => array.Insert(0, 2));
+            Assert.Throws<NotSupportedException>(() => array.Insert(0, 2));
             Assert.Single(array);
         }
     }
