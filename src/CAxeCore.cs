@@ -98,8 +98,7 @@ namespace IXRIRIO.LanroDor
 																			typeof(double),
 																			typeof(CAxeCore),
 																			new FrameworkPropertyMetadata(1.0,
-																										  FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange | FrameworkPropertyMetadataOptions.AffectsRender,
-																										  minimumRangeChanged
+																										  FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange | FrameworkPropertyMetadataOptions.AffectsRender
 																										),
 																			isRangeValid);
 		/// <summary>
@@ -142,7 +141,7 @@ namespace IXRIRIO.LanroDor
 		/// <summary>
 		/// Validation of the three range properties: a value that is infinite, NaN or whose
 		/// magnitude is not above MIN_PRECISION is refused before it is stored, so the old value
-		/// and scrollMax stay. The change callbacks' checks below can then no longer fail.
+		/// and scrollMax stay. Negative values pass, because only the magnitude is tested.
 		/// </summary>
 		private static bool isRangeValid(object a_value)
 		{
@@ -150,60 +149,14 @@ namespace IXRIRIO.LanroDor
 			return !double.IsInfinity(fValue) && !double.IsNaN(fValue) && Math.Abs(fValue) > MIN_PRECISION;
 		}
 
-		private static void minimumRangeChanged(DependencyObject d,System.Windows.DependencyPropertyChangedEventArgs e)
-		{
-			if (double.IsInfinity((double)e.NewValue))
-			{
-				throw new ArgumentOutOfRangeException("minimumRange is infinite :"+(e.NewValue.ToString()));
-			}
-			if (double.IsNaN((double)e.NewValue))
-			{
-				throw new ArgumentOutOfRangeException("minimumRange is NaN !");
-			}
-			// Negative values pass this check, because only the magnitude is tested.
-			if (Math.Abs((double)e.NewValue) <= MIN_PRECISION)
-			{
-				throw new ArgumentOutOfRangeException("minimumRange is too small :"+(e.NewValue.ToString()));
-			}
-
-		}
-		
 		private static void currentRangePropertyChanged(DependencyObject d,System.Windows.DependencyPropertyChangedEventArgs e)
 		{
-			if (double.IsInfinity((double)e.NewValue))
-			{
-				throw new ArgumentOutOfRangeException("currentRange is infinite :"+(e.NewValue.ToString()));
-			}
-			if (double.IsNaN((double)e.NewValue))
-			{
-				throw new ArgumentOutOfRangeException("currentRange is NaN !");
-			}
-			if (Math.Abs((double)e.NewValue) <= MIN_PRECISION)
-			{
-				throw new ArgumentOutOfRangeException("currentRange is too small:"+(e.NewValue.ToString()));
-			}
 			// currentRange feeds scrollMax, so it must be recomputed here as well.
 			scrollMaxRelevantPropertyChanged(d,e);
 		}
 
 		private static void scrollMaxRelevantPropertyChanged(DependencyObject d,System.Windows.DependencyPropertyChangedEventArgs e)
 		{
-			// Only absoluteRange is validated here, because absoluteMin has no range restriction.
-			if (e.Property == absoluteRangeProperty)
-			{
-				if (double.IsInfinity((double)e.NewValue))
-				{
-					throw new ArgumentOutOfRangeException("absoluteRange is infinite :"+(e.NewValue.ToString()));
-				}
-				if (double.IsNaN((double)e.NewValue))
-				{
-					throw new ArgumentOutOfRangeException("absoluteRange is NaN !");
-				}
-				if (Math.Abs((double)e.NewValue) <= MIN_PRECISION)
-				{
-					throw new ArgumentOutOfRangeException("absoluteRange is too small :"+(e.NewValue.ToString()));
-				}
-			}
 			// Every property that uses this callback is registered on CAxeCore, so d is always a
 			// CAxeCore.
 			CAxeCore core = d as CAxeCore;
