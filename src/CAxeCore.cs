@@ -589,14 +589,14 @@ namespace IXRIRIO.LanroDor
 			// The caller's request is capped by maxScalesCount.
 			a_nMaxValues = Math.Min(a_nMaxValues,m_nMaxScalesCount);
 			m_nCurrentScalesCount = a_nMaxValues;
-			int nNr, nNNr;
-			double fScale = calculateScale(a_nMaxValues, currentRange, out nNr, out nNNr);
+			int nFractionNr, nScalesCount;
+			double fScale = calculateScale(a_nMaxValues, currentRange, out nFractionNr, out nScalesCount);
 			bool bChanged = false;
 			if (a_bApplyNewScales)
 			{
-				List<double> asd = (getScalesArray(nNNr ,currentMin,currentRange,fScale));
+				List<double> newScales = getScalesArray(nScalesCount ,currentMin,currentRange,fScale);
 				
-				bChanged = applyNewScaleListIfDifferent(asd);
+				bChanged = applyNewScaleListIfDifferent(newScales);
 			}
 			
 			int nComma = getCommaCountForIntervall(fScale);
@@ -650,15 +650,15 @@ namespace IXRIRIO.LanroDor
 		/// </summary>
 		protected virtual string getLongestFormatString(int a_nMaxValues)
 		{
-			int nNr, nNNr;
-			double fScale = calculateScale(a_nMaxValues, minimumRange, out nNr, out nNNr);
+			int nFractionNr, nScalesCount;
+			double fScale = calculateScale(a_nMaxValues, minimumRange, out nFractionNr, out nScalesCount);
 
 			
-			int nRangeComma = getCommaCountForIntervall(getFractions()[nNr]);
+			int nRangeComma = getCommaCountForIntervall(getFractions()[nFractionNr]);
 			int nMaxComma= nRangeComma;
-			foreach (double var in getFractions())
+			foreach (double fFraction in getFractions())
 			{              
-				int nTestRangeComma = getCommaCountForIntervall(var);
+				int nTestRangeComma = getCommaCountForIntervall(fFraction);
 
 				if (nTestRangeComma>nMaxComma) nMaxComma = nTestRangeComma;
 			}
@@ -693,7 +693,7 @@ namespace IXRIRIO.LanroDor
 			return getNumberStringWithFormat(a_fValue,getLongestFormatString(a_nMaxValues));
 		}
 
-		public static readonly DependencyProperty abosulteScaleValuesProperty = DependencyProperty.Register("abosulteScaleValues",
+		public static readonly DependencyProperty absoluteScaleValuesProperty = DependencyProperty.Register("absoluteScaleValues",
 		                                                                                                    typeof(bool),
 		                                                                                                    typeof(CAxeCore),
 		                                                                                                    new FrameworkPropertyMetadata(false,
@@ -703,11 +703,11 @@ namespace IXRIRIO.LanroDor
 		{
 			get
 			{
-				return (bool)this.GetValue(abosulteScaleValuesProperty);
+				return (bool)this.GetValue(absoluteScaleValuesProperty);
 			}
 			set
 			{
-				this.SetValue(abosulteScaleValuesProperty, value);
+				this.SetValue(absoluteScaleValuesProperty, value);
 			}
 		}
 

@@ -18,7 +18,7 @@ public class CTimeAxeCore : CAxeCore
 
     private static readonly double[] TIME_FRACTIONS = new double[] {0.1, 0.108, 0.15, 0.18, 0.2, 0.216, 0.3, 0.36, 0.432, 0.5, 0.6, 0.864, 0.72, 1.0};
     private static readonly int[] DAYS_INDEXES    = new int[] { 5, 8, 11 };
-    private static readonly int[] HOURES_INDEXES  = new int[] { 3, 7, 12 };
+    private static readonly int[] HOURS_INDEXES   = new int[] { 3, 7, 12 };
     private static readonly int[] MINUTES_INDEXES = new int[] { 2, 6, 10 };
     private static readonly int[] SECONDS_INDEXES = new int[] { 0, 4, 9, 13 };
 
@@ -28,16 +28,16 @@ public class CTimeAxeCore : CAxeCore
     }
 
     /// <summary>
-    /// Picks which fractions suit the scale: above 10 minutes, above 600 hours, above 14400 days,
-    /// otherwise seconds. The indexes refer to positions in TIME_FRACTIONS.
+    /// Picks which fractions suit the scale in seconds: minutes above 10, hours above 600, days
+    /// above 14400, otherwise seconds. The indexes refer to positions in TIME_FRACTIONS.
     /// </summary>
-    protected override bool isFractionRecommended(double a_fScale, int a_nFractioNr)
+    protected override bool isFractionRecommended(double a_fScale, int a_nFractionNr)
     {
         int[] idxs = SECONDS_INDEXES;
         if (a_fScale > 10) idxs = MINUTES_INDEXES;
-        if (a_fScale > 10 * 60) idxs = HOURES_INDEXES;
+        if (a_fScale > 10 * 60) idxs = HOURS_INDEXES;
         if (a_fScale > 10 * 60 * 24) idxs = DAYS_INDEXES;
-        return idxs.Contains(a_nFractioNr);
+        return idxs.Contains(a_nFractionNr);
     }
 
     /// <summary>

@@ -164,11 +164,11 @@ namespace IXRIRIO.LanroDor
         {
             get
             {
-                ArrayList ggg = new System.Collections.ArrayList(1);
-                ggg.Add(m_ctrlCloseButton);
+                ArrayList children = new ArrayList(1);
+                children.Add(m_ctrlCloseButton);
 
                 // Returns an enumerator to the only element, the button render object.
-                return ggg.GetEnumerator();
+                return children.GetEnumerator();
             }
         }
 
@@ -251,22 +251,22 @@ namespace IXRIRIO.LanroDor
             // graph rather than the previous one. With a null graph the bound values become the
             // property defaults.
             BindingOperations.ClearBinding(this, xAxeCoreProperty);
-            Binding b_xAxeCore = new Binding();
-            b_xAxeCore.Source = lineGraph;
-            b_xAxeCore.Path = new PropertyPath("xAxeCore");
-            SetBinding(xAxeCoreProperty, b_xAxeCore);
+            Binding xAxeCoreBinding = new Binding();
+            xAxeCoreBinding.Source = lineGraph;
+            xAxeCoreBinding.Path = new PropertyPath("xAxeCore");
+            SetBinding(xAxeCoreProperty, xAxeCoreBinding);
 
             BindingOperations.ClearBinding(this, yAxeCoreProperty);
-            Binding b_yAxeCore = new Binding();
-            b_yAxeCore.Source = lineGraph;
-            b_yAxeCore.Path = new PropertyPath("yAxeCore");
-            SetBinding(yAxeCoreProperty, b_yAxeCore);
+            Binding yAxeCoreBinding = new Binding();
+            yAxeCoreBinding.Source = lineGraph;
+            yAxeCoreBinding.Path = new PropertyPath("yAxeCore");
+            SetBinding(yAxeCoreProperty, yAxeCoreBinding);
 
             BindingOperations.ClearBinding(this, graphVisibilityProperty);
-            Binding b_graphVisibility = new Binding();
-            b_graphVisibility.Source = lineGraph;
-            b_graphVisibility.Path = new PropertyPath("Visibility");
-            SetBinding(graphVisibilityProperty, b_graphVisibility);
+            Binding graphVisibilityBinding = new Binding();
+            graphVisibilityBinding.Source = lineGraph;
+            graphVisibilityBinding.Path = new PropertyPath("Visibility");
+            SetBinding(graphVisibilityProperty, graphVisibilityBinding);
         }
 
         public CLineGraph lineGraph
@@ -465,9 +465,9 @@ namespace IXRIRIO.LanroDor
         typeof(CXMarkMainGraphPanel), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.None));
         static public readonly DependencyProperty primaryXMarksSortedListProperty = primaryXMarksSortedListPropertyKey.DependencyProperty;
 
-        private const double MARKER_GRAP_WIDTH = 3;
+        private const double MARKER_GRAB_WIDTH = 3;
         private UIElementCollection m_XMarks;
-        private CXMarksPanelLegendItem m_ctrlLegentItem;
+        private CXMarksPanelLegendItem m_ctrlLegendItem;
 
         public CXMarkMainGraphPanel()
         {
@@ -475,7 +475,7 @@ namespace IXRIRIO.LanroDor
             // it but not replace it.
             SetValue(primaryXMarksSortedListPropertyKey, new ObservableCollection<CXMarker>());
             m_XMarks = new UIElementCollection(this, this);
-            m_ctrlLegentItem = new CXMarksPanelLegendItem(this);
+            m_ctrlLegendItem = new CXMarksPanelLegendItem(this);
 
             ICollectionView view = CollectionViewSource.GetDefaultView(primaryXMarksSortedList);
             view.CurrentChanged += view_CurrentChanged;
@@ -504,16 +504,16 @@ namespace IXRIRIO.LanroDor
             if (!hostingLanroDor.toolbar.isSelectChecked)
                 return;
             CXMarker answer = null;
-            // Hit testing looks at primary markers only, within MARKER_GRAP_WIDTH pixels of the
+            // Hit testing looks at primary markers only, within MARKER_GRAB_WIDTH pixels of the
             // cursor. The first match in dictionary order wins.
-            foreach (CXMarker v_marker in m_XMarksDict.Keys)
+            foreach (CXMarker xMarker in m_XMarksDict.Keys)
             {
-                double screenX = v_marker.lineGraph.xAxeCore.convertValueToScreenValue(v_marker.xMarkPos, ActualWidth);
-                if (Math.Abs(Mouse.GetPosition(this).X - screenX) < MARKER_GRAP_WIDTH)
+                double screenX = xMarker.lineGraph.xAxeCore.convertValueToScreenValue(xMarker.xMarkPos, ActualWidth);
+                if (Math.Abs(Mouse.GetPosition(this).X - screenX) < MARKER_GRAB_WIDTH)
                 {
-                    answer = v_marker;
-                    bringXMarkerToFront(v_marker);
-                    selectXMarker(v_marker);
+                    answer = xMarker;
+                    bringXMarkerToFront(xMarker);
+                    selectXMarker(xMarker);
                     break;
                 }
             }
@@ -597,17 +597,17 @@ namespace IXRIRIO.LanroDor
                 return;
             if (selectedXMarker != null)
             {
-                foreach (CXMarker v_list in m_XMarksDict[selectedXMarker])
+                foreach (CXMarker xMarker in m_XMarksDict[selectedXMarker])
                 {
-                    v_list.isSelected = false;
+                    xMarker.isSelected = false;
                 }
             }
             selectedXMarker = a_xMarker;
             if (selectedXMarker != null)
             {
-                foreach (CXMarker v_list in m_XMarksDict[selectedXMarker])
+                foreach (CXMarker xMarker in m_XMarksDict[selectedXMarker])
                 {
-                    v_list.isSelected = true;
+                    xMarker.isSelected = true;
                 }
                 bringXMarkerToFront(selectedXMarker);
             }
@@ -623,13 +623,13 @@ namespace IXRIRIO.LanroDor
         {
             if (null != hostingLanroDor)
             {
-                hostingLanroDor.legendAreaStackPanel.Children.Remove(m_ctrlLegentItem);
+                hostingLanroDor.legendAreaStackPanel.Children.Remove(m_ctrlLegendItem);
             }
 
             base.onHostingLanroDorChanged();
 
             // This assumes a host is set after the base call.
-            hostingLanroDor.legendAreaStackPanel.Children.Add(m_ctrlLegentItem);
+            hostingLanroDor.legendAreaStackPanel.Children.Add(m_ctrlLegendItem);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -637,24 +637,24 @@ namespace IXRIRIO.LanroDor
             base.OnMouseMove(e);
             if (!hostingLanroDor.toolbar.isSelectChecked)
                 return;
-            Cursor myCurser = Cursors.Arrow;
-            foreach (CXMarker v_marker in m_XMarksDict.Keys)
+            Cursor newCursor = Cursors.Arrow;
+            foreach (CXMarker xMarker in m_XMarksDict.Keys)
             {
-                double screenX = v_marker.lineGraph.xAxeCore.convertValueToScreenValue(v_marker.xMarkPos, ActualWidth);
-                if (Math.Abs(Mouse.GetPosition(this).X - screenX) < MARKER_GRAP_WIDTH)
+                double screenX = xMarker.lineGraph.xAxeCore.convertValueToScreenValue(xMarker.xMarkPos, ActualWidth);
+                if (Math.Abs(Mouse.GetPosition(this).X - screenX) < MARKER_GRAB_WIDTH)
                 {
-                    bringXMarkerToFront(v_marker);
-                    myCurser = Cursors.ScrollWE;
+                    bringXMarkerToFront(xMarker);
+                    newCursor = Cursors.ScrollWE;
                     break;
                 }
             }
-            Cursor = myCurser;
+            Cursor = newCursor;
             // Dragging with a selected group moves every marker in it to the cursor.
             if (e.LeftButton == MouseButtonState.Pressed && selectedXMarker != null)
             {
-                foreach (CXMarker v_list in m_XMarksDict[selectedXMarker])
+                foreach (CXMarker xMarker in m_XMarksDict[selectedXMarker])
                 {
-                    v_list.xMarkPos = v_list.lineGraph.xAxeCore
+                    xMarker.xMarkPos = xMarker.lineGraph.xAxeCore
                         .convertScreenValueToValue(Mouse.GetPosition(this).X, ActualWidth);
                 }
                 CollectionViewSource.GetDefaultView(primaryXMarksSortedList).Refresh();
@@ -677,13 +677,13 @@ namespace IXRIRIO.LanroDor
         /// </summary>
         private void bringXMarkerToFront(CXMarker a_xMarker)
         {
-            foreach (CXMarker v_list in m_XMarksDict[a_xMarker])
+            foreach (CXMarker xMarker in m_XMarksDict[a_xMarker])
             {
-                m_XMarks.Remove(v_list);
+                m_XMarks.Remove(xMarker);
             }
-            foreach (CXMarker v_list in m_XMarksDict[a_xMarker])
+            foreach (CXMarker xMarker in m_XMarksDict[a_xMarker])
             {
-                m_XMarks.Add(v_list);
+                m_XMarks.Add(xMarker);
             }
         }
 
@@ -702,34 +702,34 @@ namespace IXRIRIO.LanroDor
         private void minimizeOverlapping(double a_fScreenWidth)
         {
             SortedList<double, CXMarker> xList = new SortedList<double, CXMarker>(m_XMarksDict.Count);
-            foreach (CXMarker v_mainGraphPanel in m_XMarksDict.Keys)
+            foreach (CXMarker xMarker in m_XMarksDict.Keys)
             {
-                double fScreenX = v_mainGraphPanel.lineGraph.xAxeCore.convertValueToScreenValue(
-                    v_mainGraphPanel.xMarkPos, a_fScreenWidth);
+                double fScreenX = xMarker.lineGraph.xAxeCore.convertValueToScreenValue(
+                    xMarker.xMarkPos, a_fScreenWidth);
                 // SortedList throws on a duplicate key, so two markers at the same screen X are
                 // pushed apart by the axis precision until the key is free. The shifted key only
                 // affects ordering; the marker's own position is unchanged.
                 while (xList.ContainsKey(fScreenX))
                 {
-                    fScreenX += v_mainGraphPanel.xAxeCore.currentPrecition;
+                    fScreenX += xMarker.xAxeCore.currentPrecition;
                 }
-                xList.Add(fScreenX, v_mainGraphPanel);
+                xList.Add(fScreenX, xMarker);
             }
             // The left edge of the panel is the first boundary, so a left label only fits when it
             // stays right of 0.
             double fPreviousX = 0;
-            foreach (var v_xMarker in xList)
+            foreach (var entry in xList)
             {
-                double fMyWidth = v_xMarker.Value.getXMarkTextSize(a_fScreenWidth).Width;
-                if (v_xMarker.Key - fMyWidth > fPreviousX)
+                double fMyWidth = entry.Value.getXMarkTextSize(a_fScreenWidth).Width;
+                if (entry.Key - fMyWidth > fPreviousX)
                 {
-                    v_xMarker.Value.xMarkLeft = true;
-                    fPreviousX = v_xMarker.Key;
+                    entry.Value.xMarkLeft = true;
+                    fPreviousX = entry.Key;
                 }
                 else
                 {
-                    v_xMarker.Value.xMarkLeft = false;
-                    fPreviousX = v_xMarker.Key + fMyWidth;
+                    entry.Value.xMarkLeft = false;
+                    fPreviousX = entry.Key + fMyWidth;
                 }
             }
         }
@@ -753,7 +753,7 @@ namespace IXRIRIO.LanroDor
         {
             get
             {
-                ArrayList aList = new System.Collections.ArrayList();
+                ArrayList aList = new ArrayList();
                 aList.AddRange(m_XMarks);
                 IEnumerator en = base.LogicalChildren;
                 while (en.MoveNext())
@@ -766,9 +766,9 @@ namespace IXRIRIO.LanroDor
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            foreach (FrameworkElement result in m_XMarks)
+            foreach (FrameworkElement xMarker in m_XMarks)
             {
-                result.Measure(availableSize);
+                xMarker.Measure(availableSize);
             }
 
             return base.MeasureOverride(availableSize);
@@ -777,11 +777,11 @@ namespace IXRIRIO.LanroDor
         protected override Size ArrangeOverride(Size finalSize)
         {
             minimizeOverlapping(finalSize.Width);
-            foreach (FrameworkElement chd in m_XMarks)
+            foreach (FrameworkElement xMarker in m_XMarks)
             {
                 // Every marker gets the whole panel rectangle, because it positions its own line
                 // and labels in panel coordinates.
-                chd.Arrange(new Rect(new Point(0, 0), finalSize));
+                xMarker.Arrange(new Rect(new Point(0, 0), finalSize));
             }
             return base.ArrangeOverride(finalSize);
         }
@@ -794,9 +794,9 @@ namespace IXRIRIO.LanroDor
         {
             // Visuals are removed first. The selection is cleared while the dictionary entry still
             // exists, because selectXMarker looks up the group through it.
-            foreach (CXMarker v_list in m_XMarksDict[a_XMarker])
+            foreach (CXMarker xMarker in m_XMarksDict[a_XMarker])
             {
-                m_XMarks.Remove(v_list);
+                m_XMarks.Remove(xMarker);
             }
             a_XMarker.closeClickEvent -= xMarker_closeClickEvent;
             if (selectedXMarker == a_XMarker)
@@ -814,9 +814,9 @@ namespace IXRIRIO.LanroDor
         /// </summary>
         public void updatedGraphData()
         {
-            foreach (UIElement v_marker in m_XMarks)
+            foreach (UIElement xMarker in m_XMarks)
             {
-                v_marker.InvalidateVisual();
+                xMarker.InvalidateVisual();
             }
         }
     }
