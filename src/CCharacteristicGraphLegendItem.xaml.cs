@@ -247,20 +247,20 @@ namespace IXRIRIO.LanroDor
         {
             // Set to true once any point has an error. Every point is still checked, so each one
             // gets its own error text for its tooltip.
-            bool etat = false;
+            bool bHasError = false;
             for(int i = 0; i < characteristicLineGraph.points.Count; i++) {
                 characteristicLineGraph.checkPoint(characteristicLineGraph.points[i], i);
 
                 // Remember that there is an error.
                 if (!string.IsNullOrEmpty(characteristicLineGraph.points[i].error))
                 {
-                    etat = true;
+                    bHasError = true;
                 }
             }
 
             // Curve editing is allowed only while no point has an error. An empty list leaves it
             // editable.
-            characteristicLineGraph.isEditable = !etat;
+            characteristicLineGraph.isEditable = !bHasError;
         }
         #endregion     
 

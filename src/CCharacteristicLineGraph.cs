@@ -25,7 +25,7 @@ namespace IXRIRIO.LanroDor
     /// </summary>
     public class CCharacteristicLineGraph : CLineGraph, IValueTableGraph
     {
-        #region dependecy properties
+        #region dependency properties
 
         /// <summary>
         /// A collection of all points of the graph. 
@@ -804,8 +804,8 @@ namespace IXRIRIO.LanroDor
                 // where a valid point can be added on the line, Arrow elsewhere.
                 if (getPointAtMousePos() < 0)
                 {
-                    Point mP = getMousePos();
-                    CCharacteristicGraphPoint newPoint = new CCharacteristicGraphPoint(xAxeCore.convertScreenValueToValue(mP.X, ActualWidth), yAxeCore.convertScreenValueToValue(mP.Y, ActualHeight), this);
+                    Point mousePosition = getMousePos();
+                    CCharacteristicGraphPoint newPoint = new CCharacteristicGraphPoint(xAxeCore.convertScreenValueToValue(mousePosition.X, ActualWidth), yAxeCore.convertScreenValueToValue(mousePosition.Y, ActualHeight), this);
 
                     if (isMouseOverLine() && isNewPointValid(newPoint))
                         Cursor = Cursors.Hand;
@@ -953,9 +953,9 @@ namespace IXRIRIO.LanroDor
 
             // Draw the points.
             int index = 0;
-            foreach (CCharacteristicGraphPoint point_1 in points)
+            foreach (CCharacteristicGraphPoint point in points)
             {
-                Point screenPointPosition = getScreenPointFromCharacteristicPoint(point_1);
+                Point screenPointPosition = getScreenPointFromCharacteristicPoint(point);
 
                 // The selected point is drawn 2 pixels larger, with a highlight fill and a 2-pixel
                 // outline, so it stands out from the plain squares.

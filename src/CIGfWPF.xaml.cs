@@ -258,7 +258,7 @@ namespace IXRIRIO.LanroDor
 
         #endregion Defaults
 
-        #region Internal Routins
+        #region Internal Routines
 
         private void m_ctrlToolBar_zoomToSizeClickedEvent(object sender, EventArgs e)
         {
@@ -281,7 +281,7 @@ namespace IXRIRIO.LanroDor
 
 
 
-        #endregion Internal Routins
+        #endregion Internal Routines
 
         #region Public Properties
 

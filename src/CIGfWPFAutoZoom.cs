@@ -882,14 +882,14 @@ namespace IXRIRIO.LanroDor
 
             double[] min = new double[a_axeCores.Count];
             double[] max = new double[a_axeCores.Count];
-            // if no point could be found the no values are given.
-            bool[] no_points_found = new bool[a_axeCores.Count];
+            // Set for an axe where no point was found; such an axe gets no new range.
+            bool[] noPointsFound = new bool[a_axeCores.Count];
 
             for (int i = 0; i < a_axeCores.Count; i++)
             {
                 CAxeCore currentAxeCore = a_axeCores[i];
 
-                no_points_found[i] = false;
+                noPointsFound[i] = false;
 
                 // The sentinels start inverted. If no visible point is found, min stays at least
                 // as large as max.
@@ -935,7 +935,7 @@ namespace IXRIRIO.LanroDor
                 // current view; points that all share one value are widened below.
                 if (currentMin > currentMax)
                 {
-                    no_points_found[i] = true;
+                    noPointsFound[i] = true;
                     continue;
                 }
 
@@ -991,7 +991,7 @@ namespace IXRIRIO.LanroDor
 
                 for (int i = 0; i < a_axeCores.Count; i++)
                 {
-                    if (!no_points_found[i])
+                    if (!noPointsFound[i])
                     {
                         globalMin = Math.Min(globalMin, min[i]);
                         globalMax = Math.Max(globalMax, max[i]);
@@ -1007,29 +1007,29 @@ namespace IXRIRIO.LanroDor
 
                 for (int i = 0; i < a_axeCores.Count; i++)
                 {
-                    if (!no_points_found[i])
+                    if (!noPointsFound[i])
                     {
                         CAxeCore currentAxeCore = a_axeCores[i];
 
                         // Absolute limits of this core expressed in the same fractional scale: 0
                         // and 1 are the current view edges.
-                        double nCurrentMax = 1 + (currentAxeCore.absoluteMax - currentAxeCore.currentMax) / currentAxeCore.currentRange;
-                        double nCurrentMin = (currentAxeCore.absoluteMin - currentAxeCore.currentMin) / currentAxeCore.currentRange;
+                        double fCurrentMax = 1 + (currentAxeCore.absoluteMax - currentAxeCore.currentMax) / currentAxeCore.currentRange;
+                        double fCurrentMin = (currentAxeCore.absoluteMin - currentAxeCore.currentMin) / currentAxeCore.currentRange;
 
-                        if (nCurrentMax < globalMax)
+                        if (fCurrentMax < globalMax)
                         {
-                            globalMax = nCurrentMax;
+                            globalMax = fCurrentMax;
                         }
-                        if (nCurrentMin > globalMin)
+                        if (fCurrentMin > globalMin)
                         {
-                            globalMin = nCurrentMin;
+                            globalMin = fCurrentMin;
                         }
                     }
                 }
 
                 for (int i = 0; i < a_axeCores.Count; i++)
                 {
-                    if (!no_points_found[i])
+                    if (!noPointsFound[i])
                     {
                         min[i] = globalMin;
                         max[i] = globalMax;
@@ -1039,7 +1039,7 @@ namespace IXRIRIO.LanroDor
 
             for (int i = 0; i < a_axeCores.Count; i++)
             {
-                if (!no_points_found[i])
+                if (!noPointsFound[i])
                 {
                     CAxeCore currentAxeCore = a_axeCores[i];
 

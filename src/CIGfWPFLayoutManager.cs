@@ -319,9 +319,9 @@ namespace IXRIRIO.LanroDor
         /// </summary>
         private void arrangeChilds(Size a_finalSize)
         {
-            double aX = m_fInnerLeft;
+            double fLeftX = m_fInnerLeft;
             bool left = true;
-            double bX = m_fInnerRight;
+            double fRightX = m_fInnerRight;
             bool right = true;
             foreach (CYAxe yAxe in m_YAxes)
             {
@@ -329,24 +329,24 @@ namespace IXRIRIO.LanroDor
                 {
                     if (left)
                     {
-                        // Left axes are placed right to left, moving aX outward by each axis width
-                        // after placing it.
-                        aX += yAxe.arrangeSize.Width - yAxe.XMiddle;
+                        // Left axes are placed right to left, moving fLeftX outward by each axis
+                        // width after placing it.
+                        fLeftX += yAxe.arrangeSize.Width - yAxe.XMiddle;
                         left = false;
                     }
-                    Rect rectangle = new Rect(new Point(aX - yAxe.arrangeSize.Width, m_fInnerTop - yAxe.innerTop), yAxe.arrangeSize);
+                    Rect rectangle = new Rect(new Point(fLeftX - yAxe.arrangeSize.Width, m_fInnerTop - yAxe.innerTop), yAxe.arrangeSize);
                     yAxe.Arrange(rectangle);
-                    aX -= yAxe.arrangeSize.Width;
+                    fLeftX -= yAxe.arrangeSize.Width;
                 }
                 else
                 {
                     if (right)
                     {
-                        bX -= yAxe.XMiddle;
+                        fRightX -= yAxe.XMiddle;
                         right = false;
                     }
-                    yAxe.Arrange(new Rect(new Point(bX, m_fInnerTop - yAxe.innerTop), yAxe.arrangeSize));
-                    bX += yAxe.arrangeSize.Width;
+                    yAxe.Arrange(new Rect(new Point(fRightX, m_fInnerTop - yAxe.innerTop), yAxe.arrangeSize));
+                    fRightX += yAxe.arrangeSize.Width;
                 }
             }
 
@@ -412,8 +412,8 @@ namespace IXRIRIO.LanroDor
                 yAxe.preArrangeSetHeight(innerHeight + yAxe.innerTop + yAxe.bottomSpace);
             }
 
-            double X_left = 0;
-            double X_right = a_finalSize.Width;
+            double fInnerLeft = 0;
+            double fInnerRight = a_finalSize.Width;
             bool left = true;
             bool right = true;
             foreach (CYAxe yAxe in m_YAxes)
@@ -422,38 +422,36 @@ namespace IXRIRIO.LanroDor
                 {
                     if (left)
                     {
-                        X_left += yAxe.XMiddle;
+                        fInnerLeft += yAxe.XMiddle;
                         left = false;
                     }
                     else
                     {
-                        X_left += yAxe.arrangeSize.Width;
+                        fInnerLeft += yAxe.arrangeSize.Width;
                     }
                 }
                 else
                 {
                     if (right)
                     {
-                        X_right -= yAxe.arrangeSize.Width - yAxe.XMiddle;
+                        fInnerRight -= yAxe.arrangeSize.Width - yAxe.XMiddle;
                         right = false;
                     }
                     else
                     {
-                        X_right -= yAxe.arrangeSize.Width;
+                        fInnerRight -= yAxe.arrangeSize.Width;
                     }
                 }
             }
-            double left_left = X_left;
-            double right_left = X_right;
             // Two passes, since each X axis may widen the margins that another axis has already
             // used.
             for (int i = 0; i < 2; i++)
                 foreach (CXAxe xAxe in m_XAxes)
                 {
-                    xAxe.preArrangeSetInners(ref left_left, ref right_left, a_finalSize.Width);
+                    xAxe.preArrangeSetInners(ref fInnerLeft, ref fInnerRight, a_finalSize.Width);
                 }
-            m_fInnerLeft = left_left;
-            m_fInnerRight = right_left;
+            m_fInnerLeft = fInnerLeft;
+            m_fInnerRight = fInnerRight;
             if (m_fInnerLeft > m_fInnerRight) m_fInnerRight = m_fInnerLeft;
         }
     }

@@ -46,7 +46,7 @@ namespace IXRIRIO.LanroDor
 
     public class CDrawPointAndColorToImageMultiConverter : IMultiValueConverter
     {
-        #region IMultiValueConverter Implemenntation
+        #region IMultiValueConverter Implementation
 
         public object Convert( Object[ ] values, Type targetType, object parameter, System.Globalization.CultureInfo culture )
         {
@@ -73,7 +73,7 @@ namespace IXRIRIO.LanroDor
 
     public class CDrawPointToImageConverter : IValueConverter
     {
-        #region IValueConverter Implemenntation
+        #region IValueConverter Implementation
 
         public object Convert( object value, Type targetType, object parameter, System.Globalization.CultureInfo culture )
         {

@@ -354,7 +354,7 @@ namespace IXRIRIO.LanroDor
                         }
 
                         scalesToBig = nFactor * minWidth < a_fWidth;
-                        #endregion measure widht
+                        #endregion measure width
                     }
                     #endregion compute
                 } while (scalesToBig);
@@ -526,7 +526,7 @@ namespace IXRIRIO.LanroDor
         #endregion
 
 
-        #region relieved toolbar events
+        #region received toolbar events
         protected override void toolbar_xLockedChangedEvent(object sender, EventArgs e)
         {
             base.toolbar_xLockedChangedEvent(sender, e);

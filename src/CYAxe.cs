@@ -365,7 +365,7 @@ namespace IXRIRIO.LanroDor
         }
         #endregion
 
-        #region relieved toolbar events
+        #region received toolbar events
         protected override void toolbar_yLockedChangedEvent(object sender, EventArgs e)
         {
             base.toolbar_yLockedChangedEvent(sender, e);
