@@ -2,12 +2,8 @@
 
 using System;
 using System.Collections.Generic;
-using System.Collections;
-using System.ComponentModel;
 using System.Windows;
-using System.Windows.Documents;
 using System.Windows.Media.Animation;
-using System.Windows.Controls;
 
 #endregion
 

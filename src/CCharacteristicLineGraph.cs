@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using System.Windows.Controls.Primitives;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Windows.Media;
@@ -9,7 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
 using System.Windows.Input;
-using IXRIRIO.BaseResourceManager;
 
 namespace IXRIRIO.LanroDor
 {
@@ -72,8 +70,8 @@ namespace IXRIRIO.LanroDor
             pointsProperty = pointsPropertyKey.DependencyProperty;
 
             selectedPointIndexProperty = DependencyProperty.Register("selectedPointIndex", typeof(int), typeof(CCharacteristicLineGraph), new FrameworkPropertyMetadata((int)-1, FrameworkPropertyMetadataOptions.AffectsRender));
-            isEditableProperty = DependencyProperty.Register("isEditable", typeof(bool), typeof(CCharacteristicLineGraph), new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.AffectsRender));
-            isAddPointPossiblePropertyKey = DependencyProperty.RegisterReadOnly("isAddPointPossible", typeof(bool), typeof(CCharacteristicLineGraph), new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.None));
+            isEditableProperty = DependencyProperty.Register("isEditable", typeof(bool), typeof(CCharacteristicLineGraph), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
+            isAddPointPossiblePropertyKey = DependencyProperty.RegisterReadOnly("isAddPointPossible", typeof(bool), typeof(CCharacteristicLineGraph), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.None));
             isAddPointPossibleProperty = isAddPointPossiblePropertyKey.DependencyProperty;
         }
 
@@ -454,25 +452,25 @@ namespace IXRIRIO.LanroDor
             //check if the point is below the limit or above the limit
             if (a_newPoint.x < xAxeCore.absoluteMin)
             {
-                a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strXTooSmall"));
+                a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXTooSmall");
                 a_newPoint = new CCharacteristicGraphPoint(xAxeCore.absoluteMin, a_newPoint.y, this);
             }
 
             if (a_newPoint.y < yAxeCore.absoluteMin)
             {
-                a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strYTooSmall"));
+                a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strYTooSmall");
                 a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, yAxeCore.absoluteMin, this);
             }
 
             if (a_newPoint.x > xAxeCore.absoluteMax)
             {
-                a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strXTooLarge"));
+                a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXTooLarge");
                 a_newPoint = new CCharacteristicGraphPoint(xAxeCore.absoluteMax, a_newPoint.y, this);
             }
 
             if (a_newPoint.y > yAxeCore.absoluteMax)
             {
-                a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strYTooLarge"));
+                a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strYTooLarge");
                 a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, yAxeCore.absoluteMax, this);
             }
 
@@ -485,7 +483,7 @@ namespace IXRIRIO.LanroDor
                 // precision step. Example: next x 5, minXDist 0.1, precision 0.01 gives x 4.89.
                 if (points[nNextIndex].x - a_newPoint.x - minXDist < -1e-11)
                 {
-                    a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strXDistTooSmallNext"));
+                    a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXDistTooSmallNext");
                     a_newPoint = new CCharacteristicGraphPoint(points[nNextIndex].x - minXDist - xAxeCore.currentPrecition, a_newPoint.y, this);
                 }
 
@@ -495,7 +493,7 @@ namespace IXRIRIO.LanroDor
                 // tolerance.
                 if (Math.Abs(a_newPoint.y - points[nNextIndex].y) - minYDist < -1e-11)
                 {
-                    a_newPoint.error = ((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strYDistTooSmallNext");
+                    a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strYDistTooSmallNext");
                     if (a_newPoint.y > points[nNextIndex].y)
                         a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nNextIndex].y + minYDist + yAxeCore.currentPrecition, this);
                     else
@@ -511,13 +509,13 @@ namespace IXRIRIO.LanroDor
                 // previous x 2, minXDist 0.1, precision 0.01 gives x 2.11.
                 if (a_newPoint.x - (points[nPreviousIndex].x + minXDist) < -1e-11)
                 {
-                    a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strXDistTooSmallLast"));
+                    a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXDistTooSmallLast");
                     a_newPoint = new CCharacteristicGraphPoint(points[nPreviousIndex].x + minXDist + xAxeCore.currentPrecition, a_newPoint.y, this);
                 }
 
                 if (Math.Abs(a_newPoint.y - points[nPreviousIndex].y) - minYDist < -1e-11)
                 {
-                    a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strYDistTooSmallLast"));
+                    a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strYDistTooSmallLast");
                     if (a_newPoint.y > points[nPreviousIndex].y)
                         a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nPreviousIndex].y + minYDist + yAxeCore.currentPrecition, this);
                     else
@@ -539,7 +537,7 @@ namespace IXRIRIO.LanroDor
                         // Example: next y 10, minYDist 1, precision 0.1 gives y 8.9.
                         if (a_newPoint.y + minYDist - points[nNextIndex].y > 1e-11)
                         {
-                            a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strNotMonotoneIncreasing"));
+                            a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneIncreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nNextIndex].y - minYDist - yAxeCore.currentPrecition, this);
                         }
                         break;
@@ -548,7 +546,7 @@ namespace IXRIRIO.LanroDor
                         // does, y is set to the next y plus minYDist plus one precision step.
                         if (a_newPoint.y - minYDist - points[nNextIndex].y < -1e-11)
                         {
-                            a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strNotMonotoneDecreasing"));
+                            a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneDecreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nNextIndex].y + minYDist + yAxeCore.currentPrecition, this);
                         }
                         break;
@@ -566,14 +564,14 @@ namespace IXRIRIO.LanroDor
                     case TMonotoneMode.Increasing:
                         if (a_newPoint.y - (points[nPreviousIndex].y + minYDist) < -1e-11)
                         {
-                            a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strNotMonotoneIncreasing"));
+                            a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneIncreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nPreviousIndex].y + minYDist + yAxeCore.currentPrecition, this);
                         }
                         break;
                     case TMonotoneMode.Decreasing:
                         if (a_newPoint.y - (points[nPreviousIndex].y - minYDist) > 1e-11)
                         {
-                            a_newPoint.error = (((CBaseLanguageResourceManager)hostingGraphPanel.hostingLanroDor.rm).getString("strNotMonotoneDecreasing"));
+                            a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneDecreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nPreviousIndex].y - minYDist - yAxeCore.currentPrecition, this);
                         }
                         break;

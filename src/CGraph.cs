@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
-using System.Windows.Controls;
 using System.Windows.Threading;
 
 namespace IXRIRIO.LanroDor {

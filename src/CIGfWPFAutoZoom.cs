@@ -1,14 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Linq.Expressions;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Media;
-using System.Windows.Ink;
 
-using System.Collections;
 using System.Windows.Media.Animation;
 
 namespace IXRIRIO.LanroDor

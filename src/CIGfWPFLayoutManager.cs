@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Collections;
 using System.Collections.Generic;
-using System.Windows.Media.Effects;
 
 namespace IXRIRIO.LanroDor
 {

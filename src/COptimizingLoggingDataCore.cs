@@ -1,8 +1,5 @@
 using System;
-using System.Windows;
-using System.Windows.Controls;
 using System.Collections.Generic;
-using System.Collections;
 
 namespace IXRIRIO.LanroDor
 {

@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
-using IXRIRIO.CommonWPF4Controls;
 
 namespace IXRIRIO.LanroDor
 {

@@ -1,12 +1,7 @@
 using System;
-using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
-using System.Windows.Controls.Primitives;
-using System.Security;
 
 namespace IXRIRIO.LanroDor
 {

@@ -8,14 +8,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using System.Windows.Shapes;
 using System.Windows.Media;
 using System.ComponentModel;
 using System.Collections;
-using System.Runtime.InteropServices;
 
-using IXRIRIO.BaseResourceManager;
-using IXRIRIO.CommonWPF4Controls;
 ///<summary>@endcond</summary>///
 #endregion
 

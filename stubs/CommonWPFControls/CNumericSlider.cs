@@ -1,7 +1,6 @@
 // Stand-in for the maker's CommonWPFControls library (not available): a slider for numbers that
 // shows its value with a given count of decimal places.
 using System;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
