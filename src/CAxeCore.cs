@@ -417,7 +417,7 @@ namespace IXRIRIO.LanroDor
 			}
 
 			
-			double fOrderOfMagnitude = Math.Pow(10,(double)nMaxCommaDigits);
+			double fOrderOfMagnitude = Math.Pow(10,nMaxCommaDigits);
 			
 			double fLastScale = 0;
 			// Raw interval in units of fOrderOfMagnitude. fOrderVariator then snaps it down to a

@@ -565,7 +565,7 @@ namespace IXRIRIO.LanroDor
             // will end up, not on where it happens to be now.
             if (m_scrollAnimationDict.ContainsKey(a_AxeCore))
             {
-                return (double)((DoubleAnimation)m_scrollAnimationDict[a_AxeCore].Timeline).To.Value;
+                return ((DoubleAnimation)m_scrollAnimationDict[a_AxeCore].Timeline).To.Value;
             }
 
             return a_AxeCore.currentMin;
@@ -583,7 +583,7 @@ namespace IXRIRIO.LanroDor
             // intermediate one.
             if (m_zoomAnimationDict.ContainsKey(a_AxeCore))
             {
-                return (double)((DoubleAnimation)m_zoomAnimationDict[a_AxeCore].Timeline).To.Value;
+                return ((DoubleAnimation)m_zoomAnimationDict[a_AxeCore].Timeline).To.Value;
             }
 
             return a_AxeCore.currentRange;
@@ -651,7 +651,7 @@ namespace IXRIRIO.LanroDor
 
             // Commits the final range as the base value, because FillBehavior.Stop drops the
             // animated value once the clock ends.
-            a.currentRange = (double)((DoubleAnimation)clock.Timeline).To.Value;
+            a.currentRange = ((DoubleAnimation)clock.Timeline).To.Value;
             a.isAnimated = false;
         }
 
@@ -729,7 +729,7 @@ namespace IXRIRIO.LanroDor
 
             // Commits the final minimum as the base value. Without this, the axis would snap back
             // to its pre-animation minimum when the clock stops.
-            a.currentMin = (double)((DoubleAnimation)clock.Timeline).To.Value;
+            a.currentMin = ((DoubleAnimation)clock.Timeline).To.Value;
         }
 
 

@@ -263,9 +263,9 @@ namespace IXRIRIO.LanroDor
                     x1 = x2;
                     x2 = swap;
 
-                    double swap2 = y1;
+                    swap = y1;
                     y1 = y2;
-                    y2 = swap2;
+                    y2 = swap;
                 }
 
 
