@@ -135,7 +135,7 @@ namespace IXRIRIO.LanroDor
             if( a_Graphs.Count == 0 )
                 return;
 
-            var xAxe = ( (CGraph)a_Graphs[ 0 ] ).xAxeCore;
+            var xAxeCore = ( (CGraph)a_Graphs[ 0 ] ).xAxeCore;
 
             foreach( CGraph graph in a_Graphs )
             {
@@ -146,9 +146,9 @@ namespace IXRIRIO.LanroDor
 
                 CTurboDataTable table = new CTurboDataTable( name );
 
-                string columnName = xAxe.axeName;
-                if( !string.IsNullOrEmpty( xAxe.axeUnit ) )
-                    columnName += "[" + xAxe.axeUnit + "]";
+                string columnName = xAxeCore.axeName;
+                if( !string.IsNullOrEmpty( xAxeCore.axeUnit ) )
+                    columnName += "[" + xAxeCore.axeUnit + "]";
 
                 table.addColumn( columnName );
 
@@ -170,7 +170,7 @@ namespace IXRIRIO.LanroDor
                     {
                         var values = new string[ 2 ];
 
-                        values[ 0 ] = getTimeValue( point.x, xAxe, a_exportOptions, graph.fixedXFormatString );
+                        values[ 0 ] = getTimeValue( point.x, xAxeCore, a_exportOptions, graph.fixedXFormatString );
 
                         if( point.isVisible )
                             values[ 1 ] = getValue( point.y, graph.yAxeCore, a_exportOptions, graph.fixedYFormatString );
@@ -212,14 +212,14 @@ namespace IXRIRIO.LanroDor
             if( a_Graphs.Count == 0 )
                 return;
 
-            var xAxe = ( (CGraph)a_Graphs[ 0 ] ).xAxeCore;
+            var xAxeCore = ( (CGraph)a_Graphs[ 0 ] ).xAxeCore;
 
             foreach( CGraph graph in a_Graphs )
             {
-                string columnName = xAxe.axeName + "_" + graph.graphShortName;
+                string columnName = xAxeCore.axeName + "_" + graph.graphShortName;
 
-                if( !string.IsNullOrEmpty( xAxe.axeUnit ) )
-                    columnName += "[" + xAxe.axeUnit + "]";
+                if( !string.IsNullOrEmpty( xAxeCore.axeUnit ) )
+                    columnName += "[" + xAxeCore.axeUnit + "]";
 
                 // Underscores are prefixed until the name is unique, as with table names.
                 while( a_table.containsColumn( columnName ) )
@@ -255,7 +255,7 @@ namespace IXRIRIO.LanroDor
                     if( a_table.rowCount <= m )
                         a_table.addRow( new string[ a_table.columnCount ] );
 
-                    a_table.setItem( n * 2, m, getTimeValue( point.x, xAxe, a_exportOptions, valueTableGraph.fixedXFormatString ) );
+                    a_table.setItem( n * 2, m, getTimeValue( point.x, xAxeCore, a_exportOptions, valueTableGraph.fixedXFormatString ) );
 
                     if( point.isVisible )
                         a_table.setItem( n * 2 + 1, m, getValue( point.y, ( (CGraph)valueTableGraph ).yAxeCore, a_exportOptions, valueTableGraph.fixedYFormatString ) );
@@ -284,11 +284,11 @@ namespace IXRIRIO.LanroDor
             if( a_Graphs.Count == 0 )
                 return;
 
-            var xAxe = ( (CGraph)a_Graphs[ 0 ] ).xAxeCore;
-            string columnName = xAxe.axeName;
+            var xAxeCore = ( (CGraph)a_Graphs[ 0 ] ).xAxeCore;
+            string columnName = xAxeCore.axeName;
 
-            if( !string.IsNullOrEmpty( xAxe.axeUnit ) )
-                columnName += "[" + xAxe.axeUnit + "]";
+            if( !string.IsNullOrEmpty( xAxeCore.axeUnit ) )
+                columnName += "[" + xAxeCore.axeUnit + "]";
 
             a_table.addColumn( columnName );
 
@@ -308,7 +308,7 @@ namespace IXRIRIO.LanroDor
             {
                 var values = new string[ row.Count - 1 ];
 
-                values[ 0 ] = getTimeValue( row[ 1 ], xAxe, a_exportOptions, a_Graphs[ 0 ].fixedXFormatString );
+                values[ 0 ] = getTimeValue( row[ 1 ], xAxeCore, a_exportOptions, a_Graphs[ 0 ].fixedXFormatString );
 
                 for( int i = 1; i < values.Length; i++ )
                 {
