@@ -478,10 +478,10 @@ namespace IXRIRIO.LanroDor
             if (nNextIndex < points.Count)
             {
                 // The gap to the next point is compared against minXDist with a tolerance of
-                // 1e-11, so rounding noise alone does not trigger clipping. When the gap is too
+                // MIN_PRECISION, so rounding noise alone does not trigger clipping. When the gap is too
                 // small, the point is pulled left to the next x minus minXDist minus one axis
                 // precision step. Example: next x 5, minXDist 0.1, precision 0.01 gives x 4.89.
-                if (points[nNextIndex].x - a_newPoint.x - minXDist < -1e-11)
+                if (points[nNextIndex].x - a_newPoint.x - minXDist < -CAxeCore.MIN_PRECISION)
                 {
                     a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXDistTooSmallNext");
                     a_newPoint = new CCharacteristicGraphPoint(points[nNextIndex].x - minXDist - xAxeCore.currentPrecition, a_newPoint.y, this);
@@ -491,7 +491,7 @@ namespace IXRIRIO.LanroDor
                 // side the point is already on, at least minYDist plus one precision step away.
                 // With minYDist 0 this only applies when the y values are equal, to within the
                 // tolerance.
-                if (Math.Abs(a_newPoint.y - points[nNextIndex].y) - minYDist < -1e-11)
+                if (Math.Abs(a_newPoint.y - points[nNextIndex].y) - minYDist < -CAxeCore.MIN_PRECISION)
                 {
                     a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strYDistTooSmallNext");
                     if (a_newPoint.y > points[nNextIndex].y)
@@ -507,13 +507,13 @@ namespace IXRIRIO.LanroDor
                 // This mirrors the next-point check for the previous point: the point is pushed
                 // right to the previous x plus minXDist plus one axis precision step. Example:
                 // previous x 2, minXDist 0.1, precision 0.01 gives x 2.11.
-                if (a_newPoint.x - (points[nPreviousIndex].x + minXDist) < -1e-11)
+                if (a_newPoint.x - (points[nPreviousIndex].x + minXDist) < -CAxeCore.MIN_PRECISION)
                 {
                     a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXDistTooSmallLast");
                     a_newPoint = new CCharacteristicGraphPoint(points[nPreviousIndex].x + minXDist + xAxeCore.currentPrecition, a_newPoint.y, this);
                 }
 
-                if (Math.Abs(a_newPoint.y - points[nPreviousIndex].y) - minYDist < -1e-11)
+                if (Math.Abs(a_newPoint.y - points[nPreviousIndex].y) - minYDist < -CAxeCore.MIN_PRECISION)
                 {
                     a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strYDistTooSmallLast");
                     if (a_newPoint.y > points[nPreviousIndex].y)
@@ -535,7 +535,7 @@ namespace IXRIRIO.LanroDor
                         // For Increasing, y plus minYDist must not rise above the next y. If it
                         // does, y is set to the next y minus minYDist minus one precision step.
                         // Example: next y 10, minYDist 1, precision 0.1 gives y 8.9.
-                        if (a_newPoint.y + minYDist - points[nNextIndex].y > 1e-11)
+                        if (a_newPoint.y + minYDist - points[nNextIndex].y > CAxeCore.MIN_PRECISION)
                         {
                             a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneIncreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nNextIndex].y - minYDist - yAxeCore.currentPrecition, this);
@@ -544,7 +544,7 @@ namespace IXRIRIO.LanroDor
                     case TMonotoneMode.Decreasing:
                         // For Decreasing, y minus minYDist must not fall below the next y. If it
                         // does, y is set to the next y plus minYDist plus one precision step.
-                        if (a_newPoint.y - minYDist - points[nNextIndex].y < -1e-11)
+                        if (a_newPoint.y - minYDist - points[nNextIndex].y < -CAxeCore.MIN_PRECISION)
                         {
                             a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneDecreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nNextIndex].y + minYDist + yAxeCore.currentPrecition, this);
@@ -562,14 +562,14 @@ namespace IXRIRIO.LanroDor
                         break;
 
                     case TMonotoneMode.Increasing:
-                        if (a_newPoint.y - (points[nPreviousIndex].y + minYDist) < -1e-11)
+                        if (a_newPoint.y - (points[nPreviousIndex].y + minYDist) < -CAxeCore.MIN_PRECISION)
                         {
                             a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneIncreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nPreviousIndex].y + minYDist + yAxeCore.currentPrecition, this);
                         }
                         break;
                     case TMonotoneMode.Decreasing:
-                        if (a_newPoint.y - (points[nPreviousIndex].y - minYDist) > 1e-11)
+                        if (a_newPoint.y - (points[nPreviousIndex].y - minYDist) > CAxeCore.MIN_PRECISION)
                         {
                             a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strNotMonotoneDecreasing");
                             a_newPoint = new CCharacteristicGraphPoint(a_newPoint.x, points[nPreviousIndex].y - minYDist - yAxeCore.currentPrecition, this);

@@ -269,9 +269,9 @@ namespace IXRIRIO.LanroDor
                 }
 
 
-                // Segments narrower than 1e-11 are skipped so the slope never divides by almost
+                // Segments narrower than MIN_PRECISION are skipped so the slope never divides by almost
                 // zero, and a_fX outside the pair gives NaN.
-                if (Math.Abs(x1 - x2) >= 1e-11 && x1 <= a_fX && x2 >= a_fX)
+                if (Math.Abs(x1 - x2) >= CAxeCore.MIN_PRECISION && x1 <= a_fX && x2 >= a_fX)
                 {
                     //calculate y:
                     double slope = (y2 - y1) / (x2 - x1);
