@@ -45,12 +45,11 @@ public class CTimeAxeCore : CAxeCore
     /// </summary>
     public override string getNumberStringWithFormat(double a_fValue, string a_strFormat)
     {
-        // A TimeSpan tick is 100 ns, hence 10^7 ticks per second. For example 90061.5 gives
+        // A TimeSpan tick is 100 ns. For example 90061.5 gives
         // "1.01:01:01" and, with format "0.0", "1.01:01:01.5".
-        long ticks = (long)(a_fValue * 10000000);
+        long ticks = (long)(a_fValue * TimeSpan.TicksPerSecond);
         TimeSpan ts = new TimeSpan(ticks);
-        string str;
-        str = "";
+        string str = "";
         // The day part appears only for a positive day count.
         if (ts.Days > 0)
         {
