@@ -656,7 +656,7 @@ namespace IXRIRIO.LanroDor
         }
 
         /// <summary>
-        /// Sroll the delivered axe core to the new min value.
+        /// Scroll the delivered axe core to the new min value.
         /// </summary>
         /// <param name="a_AxeCore">The axe core to zoom.</param>
         /// <param name="a_fNewMin">The new min value.</param>
@@ -1066,19 +1066,19 @@ namespace IXRIRIO.LanroDor
 
             // Graphs are collected from both the background and the foreground panel. Children
             // that do not implement IValueTableGraph are ignored.
-            foreach (UIElement e in backgroundMainGraphPanel.Children)
+            foreach (UIElement element in backgroundMainGraphPanel.Children)
             {
-                if (e is IValueTableGraph)
+                if (element is IValueTableGraph)
                 {
-                    pointGraphs.Add((IValueTableGraph)e);
+                    pointGraphs.Add((IValueTableGraph)element);
                 }
             }
 
-            foreach (UIElement e in foregroundMainGraphPanel.Children)
+            foreach (UIElement element in foregroundMainGraphPanel.Children)
             {
-                if (e is IValueTableGraph)
+                if (element is IValueTableGraph)
                 {
-                    pointGraphs.Add((IValueTableGraph)e);
+                    pointGraphs.Add((IValueTableGraph)element);
                 }
             }
 
