@@ -239,14 +239,14 @@ namespace IXRIRIO.LanroDor
 						// Clearing an earlier opacity animation first lets the new fade start from
 						// full opacity.
 						m_zoomRectAdorner.BeginAnimation(OpacityProperty, null);
-						DoubleAnimation dbl = new DoubleAnimation();
-						dbl.To = 0;
-						dbl.Duration = new Duration(new TimeSpan(0, 0, 1));
+						DoubleAnimation opacityAnimation = new DoubleAnimation();
+						opacityAnimation.To = 0;
+						opacityAnimation.Duration = new Duration(new TimeSpan(0, 0, 1));
 						// The fade is delayed by the scroll and zoom animation time, so the
 						// rectangle stays visible until the axes have moved.
-						dbl.BeginTime = CIGfWPF.SCROLL_AND_ZOOM_ANIMATION_TIMESPAN;
-						dbl.Completed += zoomRectAnimationCompleted;
-						m_zoomRectAdorner.BeginAnimation(OpacityProperty, dbl);
+						opacityAnimation.BeginTime = CIGfWPF.SCROLL_AND_ZOOM_ANIMATION_TIMESPAN;
+						opacityAnimation.Completed += zoomRectAnimationCompleted;
+						m_zoomRectAdorner.BeginAnimation(OpacityProperty, opacityAnimation);
 					}
 				}
 				// Ending the zoom action here lets zoomRectAnimationCompleted remove the adorner;
