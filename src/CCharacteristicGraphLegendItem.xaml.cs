@@ -468,7 +468,7 @@ namespace IXRIRIO.LanroDor
         /// </summary>
         /// <param name="sender">The insert button push.</param>
         /// <param name="e">The properties of the event.</param>
-        private void m_ctrlInserBeforeButton_Click(object sender, RoutedEventArgs e)
+        private void m_ctrlInsertBeforeButton_Click(object sender, RoutedEventArgs e)
         {
             // Get the reference characteristic graph point
             CCharacteristicGraphPoint characteristicGraphPoint = ((Button)sender).DataContext as CCharacteristicGraphPoint;
@@ -515,7 +515,7 @@ namespace IXRIRIO.LanroDor
         /// </summary>
         /// <param name="sender">The insert button push.</param>
         /// <param name="e">The properties of the event.</param>
-        private void m_ctrlAfterBeforeButton_Click(object sender, RoutedEventArgs e)
+        private void m_ctrlInsertAfterButton_Click(object sender, RoutedEventArgs e)
         {
             // Get the reference characteristic graph point
             CCharacteristicGraphPoint characteristicGraphPoint = ((Button)sender).DataContext as CCharacteristicGraphPoint;
