@@ -478,9 +478,9 @@ namespace IXRIRIO.LanroDor
             if (nNextIndex < points.Count)
             {
                 // The gap to the next point is compared against minXDist with a tolerance of
-                // MIN_PRECISION, so rounding noise alone does not trigger clipping. When the gap is too
-                // small, the point is pulled left to the next x minus minXDist minus one axis
-                // precision step. Example: next x 5, minXDist 0.1, precision 0.01 gives x 4.89.
+                // MIN_PRECISION, so rounding noise alone does not trigger clipping. When the gap
+                // is too small, the point is pulled left to the next x minus minXDist minus one
+                // axis precision step. Example: next x 5, minXDist 0.1, precision 0.01 gives x 4.89.
                 if (points[nNextIndex].x - a_newPoint.x - minXDist < -CAxeCore.MIN_PRECISION)
                 {
                     a_newPoint.error = hostingGraphPanel.hostingLanroDor.rm.getString("strXDistTooSmallNext");

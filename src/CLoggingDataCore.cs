@@ -269,8 +269,8 @@ namespace IXRIRIO.LanroDor
                 }
 
 
-                // Segments narrower than MIN_PRECISION are skipped so the slope never divides by almost
-                // zero, and a_fX outside the pair gives NaN.
+                // Segments narrower than MIN_PRECISION are skipped so the slope never divides by
+                // almost zero, and a_fX outside the pair gives NaN.
                 if (Math.Abs(x1 - x2) >= CAxeCore.MIN_PRECISION && x1 <= a_fX && x2 >= a_fX)
                 {
                     //calculate y:

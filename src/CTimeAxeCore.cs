@@ -45,8 +45,7 @@ public class CTimeAxeCore : CAxeCore
     /// </summary>
     public override string getNumberStringWithFormat(double a_fValue, string a_strFormat)
     {
-        // A TimeSpan tick is 100 ns. For example 90061.5 gives
-        // "1.01:01:01" and, with format "0.0", "1.01:01:01.5".
+        // For example 90061.5 gives "1.01:01:01" and, with format "0.0", "1.01:01:01.5".
         long ticks = (long)(a_fValue * TimeSpan.TicksPerSecond);
         TimeSpan ts = new TimeSpan(ticks);
         string str = "";
